@@ -1,0 +1,78 @@
+using UnityEngine;
+
+public class Setting : MonoBehaviour
+{
+	public GameObject SoundOn;
+	public GameObject SoundOf;
+	public GameObject WhiteButtons;
+	public GameObject GreenButtons;
+	public GameObject WhiteTilt;
+	public GameObject GreenTilt;
+	public GameObject WhiteSterring;
+	public GameObject GreenSterring;
+	// Use this for initialization
+	void Start()
+	{
+		// "Control" 0 is buttons, 1 tilt and 2 steering; a missing key reads 0, and other values
+		// change nothing.
+		if (PlayerPrefs.GetInt ("Control") == 0) {
+			OnclickButtons ();
+		}else if (PlayerPrefs.GetInt ("Control") == 1) {
+			OnclickTilt ();
+		}else if (PlayerPrefs.GetInt ("Control") == 2) {
+			OnclickSterring ();
+		}
+		// Each handler rewrites its key, so any nonzero "Sound" is saved back as 1.
+		if (PlayerPrefs.GetInt ("Sound")==0) {
+			OnClickSoundOn ();
+		}else {
+			OnClickSoundOf ();
+		}
+	}
+
+	// Update is called once per frame
+	void Update()
+	{
+
+	}
+	public void OnclickCloseSetting(GameObject Target)
+	{
+		Target.SetActive(false);
+	}
+	public void OnClickSoundOn()
+	{
+		SoundOf.SetActive(true);
+		SoundOn.SetActive(false);
+		PlayerPrefs.SetInt("Sound", 0);
+		AudioListener.volume = 1;
+	}
+	public void OnClickSoundOf()
+	{
+		SoundOf.SetActive(false);
+		SoundOn.SetActive(true);
+		PlayerPrefs.SetInt("Sound", 1);
+		AudioListener.volume = 0;
+	}
+	public void OnclickSterring()
+	{
+		// Only the green highlight objects are toggled; the white ones stay as placed.
+		GreenSterring.SetActive(true);
+		GreenButtons.SetActive(false);
+		GreenTilt.SetActive(false);
+		PlayerPrefs.SetInt("Control", 2);
+	}
+	public void OnclickTilt()
+	{
+		GreenSterring.SetActive(false);
+		GreenButtons.SetActive(false);
+		GreenTilt.SetActive(true);
+		PlayerPrefs.SetInt("Control", 1);
+	}
+	public void OnclickButtons()
+	{
+		GreenSterring.SetActive(false);
+		GreenButtons.SetActive(true);
+		GreenTilt.SetActive(false);
+		PlayerPrefs.SetInt("Control", 0);
+	}
+}
