@@ -6,7 +6,6 @@ public class PlayAnimation : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		// The clip name comes from the GameObject name, so both must match.
-		GetComponent<Animation>().Play (gameObject.name);
+		GetComponent<Animation>().Play (animName);
 	}
 }

@@ -22,8 +22,8 @@ public class Setting : MonoBehaviour
 		}else if (PlayerPrefs.GetInt ("Control") == 2) {
 			OnclickSterring ();
 		}
-		// Each handler rewrites its key, so any nonzero "Sound" is saved back as 1.
-		if (PlayerPrefs.GetInt ("Sound")==0) {
+		// "Sound" is 1 for on, as in MainMenu; a missing key reads as on.
+		if (PlayerPrefs.GetInt ("Sound", 1)==1) {
 			OnClickSoundOn ();
 		}else {
 			OnClickSoundOf ();
@@ -43,14 +43,14 @@ public class Setting : MonoBehaviour
 	{
 		SoundOf.SetActive(true);
 		SoundOn.SetActive(false);
-		PlayerPrefs.SetInt("Sound", 0);
+		PlayerPrefs.SetInt("Sound", 1);
 		AudioListener.volume = 1;
 	}
 	public void OnClickSoundOf()
 	{
 		SoundOf.SetActive(false);
 		SoundOn.SetActive(true);
-		PlayerPrefs.SetInt("Sound", 1);
+		PlayerPrefs.SetInt("Sound", 0);
 		AudioListener.volume = 0;
 	}
 	public void OnclickSterring()
