@@ -173,7 +173,6 @@ public class GameController : MonoBehaviour
     {
         if (isMissionComplete || isGameOver)
             return;
-        isMissionComplete = true;
         if (ringCounter >= currentRing.childCount)
         {
             StopAllCoroutines();
