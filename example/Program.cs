@@ -61,12 +61,12 @@ public static class Host
         }
     }
 
-    // A number, a string, or the named object (its collider, which it gets if it has none).
+    // A number, a string, or the named object (or its collider).
     static object Value(string value, Type type)
     {
         if (type == typeof(string)) return value;
         if (type == typeof(GameObject)) return Find(value);
-        if (type == typeof(Collider)) return Find(value).GetComponent<Collider>() ?? Find(value).AddComponent<Collider>();
+        if (type == typeof(Collider)) return Find(value).GetComponent<Collider>();
         return Convert.ChangeType(double.Parse(value, CultureInfo.InvariantCulture), type);
     }
 

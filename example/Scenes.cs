@@ -9,6 +9,8 @@ public static class Scenes
     static GameObject New(string name, GameObject parent = null, bool active = true, string tag = "Untagged")
     {
         var g = new GameObject(name) { tag = tag };
+        // The tagged objects are the ones that touch others, so each has a collider.
+        if (tag != "Untagged") g.AddComponent<Collider>();
         g.transform.SetParent(parent?.transform);
         g.SetActive(active);
         return g;

@@ -68,6 +68,7 @@ public class GameTests : SceneTest
         Do("thirdSlider value 10", "fourthSlider value 10");
         Assert.Null(Find("hand"));
         Assert.Same(game.levels[1].transform.GetChild(0), Get<ArrowLookAt>("arrow").target);
+        Assert.Equal("(-1, 0, 0)", Find("arrow").transform.forward.ToString());
         Do("dropZone OnTriggerEnter hook");
         Assert.Null(Find("stones"));
         Assert.NotNull(Find("stonePile"));
