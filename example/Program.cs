@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Object = UnityEngine.Object;
 
@@ -48,7 +47,7 @@ public static class Host
             var components = target.GetComponents<Component>();
             var field = components.Select(c => (c, f: c.GetType().GetField(words[1]))).FirstOrDefault(x => x.f != null);
             var property = components.Select(c => (c, p: c.GetType().GetProperty(words[1]))).FirstOrDefault(x => x.p != null);
-            var method = components.Select(c => c.GetType().GetMethod(words[1], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)).FirstOrDefault(m => m != null);
+            var method = components.Select(c => Engine.Message(c.GetType(), words[1])).FirstOrDefault(m => m != null);
             if (field.f != null) field.f.SetValue(field.c, Value(value, field.f.FieldType));
             else if (property.p != null) property.p.SetValue(property.c, Value(value, property.p.PropertyType));
             else if (method == null) throw new ArgumentException("no member " + line);

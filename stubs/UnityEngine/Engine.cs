@@ -328,10 +328,19 @@ namespace UnityEngine
             routines.Remove(r);
         }
 
-        // Calls a message on a behaviour, private methods included; an exception stops that call only.
+        // A message's method, private ones of base classes included.
+        public static MethodInfo Message(Type type, string method)
+        {
+            MethodInfo m = null;
+            for (; m == null && type != null; type = type.BaseType)
+                m = type.GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly);
+            return m;
+        }
+
+        // Calls a message on a behaviour; an exception stops that call only.
         internal static void Call(MonoBehaviour b, string method, object arg = null)
         {
-            var m = b.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            var m = Message(b.GetType(), method);
             try
             {
                 m?.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { arg });
