@@ -9,9 +9,9 @@ public class ChangeMaterial : MonoBehaviour {
 	void OnTriggerEnter(Collider col){
 		if (col.CompareTag (Trigger)) {
 			if (GameManager.instance.canTriggerEnter) {
-				// Each road segment gets the new surface once; carriedObj is unset in missions 5, 6 and 9.
+				// Each road segment is covered once; carriedObj is unset in missions 5, 6 and 9.
 				col.gameObject.SetActive (false);
-				col.transform.parent.GetComponent<Renderer> ().material = targetMat;
+				Cover (col.transform.parent);
 				counter++;
 				GameManager.instance.progressBar.fillAmount = (float)counter / (float)target;
 				if (counter >= target) {
@@ -21,5 +21,9 @@ public class ChangeMaterial : MonoBehaviour {
 				}
 			}
 		}
+	}
+	// Gives the road segment the new surface.
+	protected virtual void Cover(Transform segment){
+		segment.GetComponent<Renderer> ().material = targetMat;
 	}
 }

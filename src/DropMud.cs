@@ -1,26 +1,10 @@
 using UnityEngine;
 
-public class DropMud : MonoBehaviour {
+// Counts the road segments as ChangeMaterial does, but leaves a pile on each instead of a new surface.
+public class DropMud : ChangeMaterial {
 	public GameObject mudPrefab;
-	public Transform carriedObj;
-	int counter;
-	int target = 22;
-	string Trigger = "Trigger";
-	void OnTriggerEnter(Collider col){
-		if (col.CompareTag (Trigger)) {
-			if (GameManager.instance.canTriggerEnter) {
-				// Each road segment gets one pile; at 22 the load is spent.
-				col.gameObject.SetActive (false);
-				Transform segment = col.transform.parent;
-				GameObject mud = Instantiate (mudPrefab, segment.position, Quaternion.identity);
-				mud.transform.parent = segment;
-				counter++;
-				GameManager.instance.progressBar.fillAmount = (float)counter / (float)target;
-				if (counter >= target) {
-					carriedObj.gameObject.SetActive (false);
-					GameManager.instance.MissionComplete ();
-				}
-			}
-		}
+	protected override void Cover(Transform segment){
+		GameObject mud = Instantiate (mudPrefab, segment.position, Quaternion.identity);
+		mud.transform.parent = segment;
 	}
 }
