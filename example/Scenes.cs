@@ -137,17 +137,28 @@ public static class Scenes
     public static void Bike()
     {
         var game = New("GameController").AddComponent<GameController>();
-        var level = New("level0", active: false);
-        var rings = New("rings", level);
-        for (int i = 0; i < 3; i++) New("ring" + i, rings);
-        game.levels = new[] { level };
+        // Twenty levels, as the unlocking counts: each with three rings, a start point further on,
+        // and more time and cash than the one before.
+        game.levels = new GameObject[20];
+        game.playerPositions = new Transform[20];
+        game.cashReward = new int[20];
+        game.levelTime = new int[20];
+        for (int l = 0; l < 20; l++)
+        {
+            game.levels[l] = New("level" + l, active: false);
+            var rings = New("rings", game.levels[l]);
+            for (int i = 0; i < 3; i++) New("ring" + i, rings);
+            game.playerPositions[l] = New("start" + l).transform;
+            game.playerPositions[l].position = new Vector3(0, 0, 10 * l);
+            game.cashReward[l] = 500 + 100 * l;
+            game.levelTime[l] = 60 + l;
+        }
         var bicycle = New("bicycle", active: false);
         bicycle.AddComponent<Rigidbody>();
         New("char_anim", New("bicycle_body", bicycle));
         New("ringArrow", bicycle);
         New("bikeCamera", bicycle, false);
         game.bicycles = new[] { bicycle };
-        game.playerPositions = new[] { New("start0").transform };
         game.timerText = New("timerText", New("timer")).AddComponent<Text>();
         game.complimentaryText = New("complimentaryText").AddComponent<Text>();
         game.complimentaryText.gameObject.AddComponent<Animator>();
@@ -155,8 +166,6 @@ public static class Scenes
         game.missionfailPanel = Panel("missionfailPanel");
         game.gameplayPanel = New("gameplayPanel");
         game.complimentaryStrings = new[] { "Great!", "Awesome!", "Perfect!" };
-        game.cashReward = new[] { 500 };
-        game.levelTime = new[] { 60 };
         Fill(game, "bike", "player", "currentRingToLookAt");
     }
 

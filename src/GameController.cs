@@ -64,6 +64,7 @@ public class GameController : MonoBehaviour
         ringCounter = 0;
         isMissionComplete = false;
         isGameOver = false;
+        currentLevel = PlayerPrefs.GetInt("CurrentLevel");
 
         //Spawn the player
         Vector3 pos = playerPositions[currentLevel].position;
@@ -226,6 +227,8 @@ public class GameController : MonoBehaviour
 
     public void OnClickNext()
     {
+        currentLevel = (currentLevel + 1) % levels.Length;
+        PlayerPrefs.SetInt("CurrentLevel", currentLevel);
         SceneManager.LoadScene("game");
     }
 

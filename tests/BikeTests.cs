@@ -35,6 +35,8 @@ public class BikeTests : SceneTest
         Do("GameController RingEnter", "GameController RingEnter", "GameController MissionComplete");
         Assert.Equal("Cash Earned: 500", Message("missionCompletePanel"));
         Assert.Equal((500, 1), (PlayerPrefs.GetInt("CashEarned"), PlayerPrefs.GetInt("LevelsUnlocked")));
+        Do("GameController OnClickNext", "wait 0.1");
+        Assert.Equal((1, "61"), (PlayerPrefs.GetInt("CurrentLevel"), GameController.instance.timerText.text));
     }
 
     [Fact]
