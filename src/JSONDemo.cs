@@ -39,8 +39,10 @@ public class JSONDemo : MonoBehaviour {
 	IEnumerator LoadGameData(){
 
 		string url = "http://www.apps-catalog.example/sandbox/mobileapps/apps/getCategory/?id="+1019;
-		WWW www = new WWW (url);
+		using WWW www = new WWW (url);
 		yield return www;
+		if (www.error != null || www.text.Length < 2)
+			yield break;
 
 
 		string jsonText = www.text.Substring (1, www.text.Length - 2);
@@ -59,7 +61,7 @@ public class JSONDemo : MonoBehaviour {
 
 		string imgPath = data.app_img;
 
-		WWW imgWww = new WWW (imgPath); 
+		using WWW imgWww = new WWW (imgPath);
 
 		yield return imgWww;
 

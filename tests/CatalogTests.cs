@@ -26,6 +26,7 @@ public class CatalogTests : SceneTest
         Host.Start("home");
         Do("wait 1", "MainMenu OnClickPlay");
         Assert.False(Get<Image>("catalogButton0").enabled);
+        Assert.DoesNotContain("Exception", log.ToString());
         Assert.NotNull(Find("levelSelectionPanel"));
     }
 }

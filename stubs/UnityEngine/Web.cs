@@ -9,18 +9,22 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW
+    public class WWW : IDisposable
     {
         readonly string url;
         readonly Task<byte[]> download;
+        readonly HttpClient client;
 
         public WWW(string url)
         {
             this.url = url;
             var proxy = Environment.GetEnvironmentVariable("http_proxy");
             var handler = new HttpClientHandler { UseProxy = proxy != null, Proxy = proxy == null ? null : new WebProxy(proxy) };
-            download = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(20) }.GetByteArrayAsync(url);
+            client = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(20) };
+            download = client.GetByteArrayAsync(url);
         }
+
+        public void Dispose() => client.Dispose();
 
         public bool isDone => download.IsCompleted;
         public string error => download.IsFaulted ? download.Exception.InnerException.Message : null;
