@@ -13,13 +13,13 @@ public class Setting : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
-		// "Control" 0 is buttons, 1 tilt and 2 steering; a missing key reads 0, and other values
-		// change nothing.
-		if (PlayerPrefs.GetInt ("Control") == 0) {
+		// "Controls" is shared with MainMenu: 0 is steering, 1 tilt and 2 buttons; a missing key
+		// reads 0, and other values change nothing.
+		if (PlayerPrefs.GetInt ("Controls") == 2) {
 			OnclickButtons ();
-		}else if (PlayerPrefs.GetInt ("Control") == 1) {
+		}else if (PlayerPrefs.GetInt ("Controls") == 1) {
 			OnclickTilt ();
-		}else if (PlayerPrefs.GetInt ("Control") == 2) {
+		}else if (PlayerPrefs.GetInt ("Controls") == 0) {
 			OnclickSterring ();
 		}
 		// "Sound" is 1 for on, as in MainMenu; a missing key reads as on.
@@ -59,20 +59,20 @@ public class Setting : MonoBehaviour
 		GreenSterring.SetActive(true);
 		GreenButtons.SetActive(false);
 		GreenTilt.SetActive(false);
-		PlayerPrefs.SetInt("Control", 2);
+		PlayerPrefs.SetInt("Controls", 0);
 	}
 	public void OnclickTilt()
 	{
 		GreenSterring.SetActive(false);
 		GreenButtons.SetActive(false);
 		GreenTilt.SetActive(true);
-		PlayerPrefs.SetInt("Control", 1);
+		PlayerPrefs.SetInt("Controls", 1);
 	}
 	public void OnclickButtons()
 	{
 		GreenSterring.SetActive(false);
 		GreenButtons.SetActive(true);
 		GreenTilt.SetActive(false);
-		PlayerPrefs.SetInt("Control", 0);
+		PlayerPrefs.SetInt("Controls", 2);
 	}
 }

@@ -94,13 +94,13 @@ public class HomeTests : SceneTest
     [Fact]
     public void SettingPanelRestoresAndSavesWithoutMuting()
     {
-        PlayerPrefs.SetInt("Control", 1);
+        PlayerPrefs.SetInt("Controls", 1);
         Host.Start("home");
         Do("MainMenu OnClickSettings");
         Assert.NotNull(Find("GreenTilt"));
         Assert.Equal((1f, 1), (AudioListener.volume, PlayerPrefs.GetInt("Sound")));
         Do("Setting OnclickSterring", "Setting OnClickSoundOf");
-        Assert.Equal((2, 0), (PlayerPrefs.GetInt("Control"), PlayerPrefs.GetInt("Sound")));
+        Assert.Equal((0, 0), (PlayerPrefs.GetInt("Controls"), PlayerPrefs.GetInt("Sound")));
         Assert.Null(Find("GreenTilt"));
         Assert.NotNull(Find("GreenSterring"));
         Do("Setting OnclickCloseSetting settingsPanel");
