@@ -13,7 +13,7 @@ public class ChangeMaterial : MonoBehaviour {
 				col.gameObject.SetActive (false);
 				Cover (col.transform.parent);
 				counter++;
-				GameManager.instance.progressBar.fillAmount = (float)counter / (float)target;
+				GameManager.instance.progressBar.fillAmount = (float)counter / target;
 				if (counter >= target) {
 					if (carriedObj != null)
 						carriedObj.gameObject.SetActive (false);

@@ -75,7 +75,7 @@ public class GameController : MonoBehaviour
 
 
         //Spawn the levels
-        GameObject level = Instantiate(levels[currentLevel], levels[currentLevel].transform.position, Quaternion.identity) as GameObject;
+        GameObject level = Instantiate(levels[currentLevel], levels[currentLevel].transform.position, Quaternion.identity);
         level.SetActive(true);
         currentRing = level.transform.GetChild(level.transform.childCount-1);
         currentRing.GetChild(0).gameObject.SetActive(true);

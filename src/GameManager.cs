@@ -119,7 +119,7 @@ public class GameManager : MonoBehaviour
         rccCam.playerCar = levelVehicles[currentLevel].transform;
         if (Random.Range(0,2) == 1)
         {
-            GameObject rain = Instantiate(this.rain) as GameObject;
+            GameObject rain = Instantiate(this.rain);
             rain.transform.SetParent(levelVehicles[currentLevel].transform);
             rain.transform.localPosition = new Vector3(0, 30, 0);
         }

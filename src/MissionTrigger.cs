@@ -14,7 +14,7 @@ public class MissionTrigger : MonoBehaviour {
 			Destroy (col.gameObject);
 			counter++;
 			// e.g. counter 3 with target 4 gives 0.75.
-			GameManager.instance.progressBar.fillAmount = (float)counter / (float)target;
+			GameManager.instance.progressBar.fillAmount = (float)counter / target;
 			if (counter>=target) {
 				GameManager.instance.MissionComplete ();
 			}
@@ -24,7 +24,7 @@ public class MissionTrigger : MonoBehaviour {
 				col.GetComponentInParent<CraneController> ().stones.SetActive (false);
 				transform.GetChild (0).gameObject.SetActive (true);
 				counter++;
-				GameManager.instance.progressBar.fillAmount = (float)counter / (float)target;
+				GameManager.instance.progressBar.fillAmount = (float)counter / target;
 				if (counter>=target) {
 					GameManager.instance.MissionComplete ();
 				}

@@ -10,7 +10,7 @@ public class WaterShower : MonoBehaviour {
 				// Disabled so each trigger counts once; 22 hits fill the bar, e.g. 11 gives 0.5.
 				col.gameObject.SetActive (false);
 				counter++;
-				GameManager.instance.progressBar.fillAmount = (float)counter / (float)target;
+				GameManager.instance.progressBar.fillAmount = (float)counter / target;
 				if (counter >= target) {
 					GameManager.instance.MissionComplete ();
 				}

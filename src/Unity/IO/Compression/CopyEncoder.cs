@@ -27,7 +27,7 @@ namespace Unity.IO.Compression
 			// Stored data must start on a byte boundary.
 			output.FlushBits(); //emit any pending bits
 
-			WriteLenNLen(unchecked((ushort)(len)), output); //write the len and nlen
+			WriteLenNLen(unchecked((ushort)len), output); //write the len and nlen
 
 			if (input != null && len > 0) {
 				output.WriteBytes(input.Buffer, input.StartIndex, len);
@@ -36,10 +36,10 @@ namespace Unity.IO.Compression
 		}
 
 		private void WriteLenNLen(ushort len, OutputBuffer output) {
-			output.WriteUInt16((ushort) len);
+			output.WriteUInt16(len);
 			// NLEN is the one's complement of LEN, e.g. 5 gives 0xFFFA.
 			ushort complement = (ushort) ~len;
-			output.WriteUInt16((ushort) complement);
+			output.WriteUInt16(complement);
 		}
 
 	}
