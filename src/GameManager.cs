@@ -142,8 +142,7 @@ public class GameManager : MonoBehaviour
             StartCoroutine(WriteText());
         }
 
-        string temp = "Mission" + ((currentLevel % 10) + 1);
-        Invoke(temp, 0.1f);
+        Invoke("Mission" + ((currentLevel % 10) + 1), 0.1f);
     }
 
 

@@ -47,7 +47,7 @@ public class JSONDemo : MonoBehaviour {
 
 		string jsonText = www.text.Substring (1, www.text.Length - 2);
 
-		string[] arrayJson =  jsonText.Split ("}" [0]);
+		string[] arrayJson =  jsonText.Split ('}');
 		arrayJson [0] = arrayJson [0] + "}";
 		for (int i = 1; i < arrayJson.Length-1; i++) {
 			arrayJson [i] = arrayJson [i].Substring(1);
@@ -69,7 +69,6 @@ public class JSONDemo : MonoBehaviour {
 
 			Texture2D texture = imgWww.texture;
 			img.sprite = Sprite.Create (texture, new Rect (0.0f, 0.0f, texture.width, texture.height), Vector2.zero);			
-			string gameLink = www.text;
 			img.enabled = true;
 		}
 	}

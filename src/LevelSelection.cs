@@ -26,7 +26,7 @@ public class LevelSelection : MonoBehaviour
     {
         PlayerPrefs.SetInt("CurrentLevel", level);
         loadingPanel.SetActive(true);
-        AsyncOperation baba = SceneManager.LoadSceneAsync("game");
+        SceneManager.LoadSceneAsync("game");
     }
 
     public void OnClickBack()
