@@ -35,10 +35,10 @@ public class MainMenu : MonoBehaviour {
 		}
 		// A missing key reads 0, so steering is the default; any value other than 0 or 1 selects
 		// buttons.
-		int temp = PlayerPrefs.GetInt ("Controls");
-		if (temp == 0) {
+		int controls = PlayerPrefs.GetInt ("Controls");
+		if (controls == 0) {
 			OnClickSteering ();
-		} else if (temp == 1) {
+		} else if (controls == 1) {
 			OnClickTilt ();
 		} else {
 			OnClickButtons ();
@@ -74,34 +74,34 @@ public class MainMenu : MonoBehaviour {
 	public void OnClickSteering(){
 		// new Color() has zero RGB, so only alpha marks the choice: the selected image is opaque
 		// and the others are half transparent.
-		Color temp = new Color ();
-		temp.a = 1;
-		steeringImage.color = temp;
-		temp.a = 0.5f;
-		tiltImage.color = temp;
-		buttonsImage.color = temp;
+		Color color = new Color ();
+		color.a = 1;
+		steeringImage.color = color;
+		color.a = 0.5f;
+		tiltImage.color = color;
+		buttonsImage.color = color;
 		PlayerPrefs.SetInt ("Controls", 0);
 		RCC_Settings.Instance.useAccelerometerForSteering = false;
 		RCC_Settings.Instance.useSteeringWheelForSteering = true;
 	}
 	public void OnClickTilt(){
-		Color temp = new Color ();
-		temp.a = 1;
-		tiltImage.color = temp;
-		temp.a = 0.5f;
-		steeringImage.color = temp;
-		buttonsImage.color = temp;
+		Color color = new Color ();
+		color.a = 1;
+		tiltImage.color = color;
+		color.a = 0.5f;
+		steeringImage.color = color;
+		buttonsImage.color = color;
 		PlayerPrefs.SetInt ("Controls", 1);
 		RCC_Settings.Instance.useAccelerometerForSteering = true;
 		RCC_Settings.Instance.useSteeringWheelForSteering = false;
 	}
 	public void OnClickButtons(){
-		Color temp = new Color ();
-		temp.a = 1;
-		buttonsImage.color = temp;
-		temp.a = 0.5f;
-		steeringImage.color = temp;
-		tiltImage.color = temp;
+		Color color = new Color ();
+		color.a = 1;
+		buttonsImage.color = color;
+		color.a = 0.5f;
+		steeringImage.color = color;
+		tiltImage.color = color;
 		PlayerPrefs.SetInt ("Controls", 2);
 		RCC_Settings.Instance.useAccelerometerForSteering = false;
 		RCC_Settings.Instance.useSteeringWheelForSteering = false;
@@ -122,9 +122,9 @@ public class MainMenu : MonoBehaviour {
 		exitPanel.SetActive (false);
 	}
 
-	public void SetUserConsent(int temp){
-		PlayerPrefs.SetInt ("UserConsent", temp);
-		if (temp==0) {
+	public void SetUserConsent(int consent){
+		PlayerPrefs.SetInt ("UserConsent", consent);
+		if (consent==0) {
 			ConsoliAds.Instance.initialize (true);
 		} else {
 			ConsoliAds.Instance.initialize (false);
