@@ -23,7 +23,7 @@ public class GameController : MonoBehaviour
     public Transform currentRingToLookAt;
     public Transform bike;
     public Transform player;
-    Transform currentRing;
+    Transform rings;
     bool camFlag;
 
     public Text timerText;
@@ -69,21 +69,21 @@ public class GameController : MonoBehaviour
         //Spawn the player
         Vector3 pos = playerPositions[currentLevel].position;
         pos.y++;
-        GameObject player = Instantiate(bicycles[currentBike],pos, playerPositions[currentLevel].rotation);
-        player.SetActive(true);
-        bike = player.transform;
+        GameObject bicycle = Instantiate(bicycles[currentBike],pos, playerPositions[currentLevel].rotation);
+        bicycle.SetActive(true);
+        bike = bicycle.transform;
 
 
         //Spawn the levels
         GameObject level = Instantiate(levels[currentLevel], levels[currentLevel].transform.position, Quaternion.identity);
         level.SetActive(true);
-        currentRing = level.transform.GetChild(level.transform.childCount-1);
-        currentRing.GetChild(0).gameObject.SetActive(true);
-        for (int i = 1; i < currentRing.childCount; i++)
+        rings = level.transform.GetChild(level.transform.childCount-1);
+        rings.GetChild(0).gameObject.SetActive(true);
+        for (int i = 1; i < rings.childCount; i++)
         {
-            currentRing.GetChild(i).gameObject.SetActive(false);
+            rings.GetChild(i).gameObject.SetActive(false);
         }
-        currentRingToLookAt = currentRing.GetChild(0);
+        currentRingToLookAt = rings.GetChild(0);
 
         StartCoroutine(TimerCoroutine());
 
@@ -99,7 +99,7 @@ public class GameController : MonoBehaviour
         timerText.transform.parent.gameObject.SetActive(false);
 
         Instantiate(freeMode);
-        this.player = bike.Find("bicycle_body/char_anim");
+        player = bike.Find("bicycle_body/char_anim");
     }
 
     void DisableHand()
@@ -130,10 +130,10 @@ public class GameController : MonoBehaviour
         complimentaryTextAnimator.SetInteger("state", 1);
         Invoke("DisableComplimentaryText", 2);
 
-        if (currentRing.childCount > ringCounter)
+        if (rings.childCount > ringCounter)
         {
-            currentRing.GetChild(ringCounter).gameObject.SetActive(true);
-            currentRingToLookAt = currentRing.GetChild(ringCounter);
+            rings.GetChild(ringCounter).gameObject.SetActive(true);
+            currentRingToLookAt = rings.GetChild(ringCounter);
         }
         else
         {
@@ -174,7 +174,7 @@ public class GameController : MonoBehaviour
     {
         if (isMissionComplete || isGameOver)
             return;
-        if (ringCounter >= currentRing.childCount)
+        if (ringCounter >= rings.childCount)
         {
             StopAllCoroutines();
             gameplayPanel.SetActive(false);
